@@ -237,10 +237,10 @@ namespace InstantaneousCenter
 			alpha = Math.Atan2(Px, Py);
 			// The elastic methods place the center at this centroid and skip iteration, so the
 			// result comes from a single pass of the same force equations.
-			Xcg = ((Math.Pow(2 * weldSize, 2) / 2 + Math.Pow(bottomLength, 2) / 2) / 
-						(2 * weldSize + verticalLength + bottomLength));
-			Ycg = (2 * weldSize * verticalLength + Math.Pow(verticalLength, 2) / 2) / 
-						(2 * weldSize + verticalLength + bottomLength);
+			Xcg = ((Math.Pow(topLength, 2) / 2 + Math.Pow(bottomLength, 2) / 2) / 
+						(topLength + verticalLength + bottomLength));
+			Ycg = (topLength * verticalLength + Math.Pow(verticalLength, 2) / 2) / 
+						(topLength + verticalLength + bottomLength);
 			Xo = Xcg;
 			Yo = Ycg;
 		//	Top horizontal weld
