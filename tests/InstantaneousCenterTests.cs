@@ -8,6 +8,8 @@ namespace InstantaneousCenterTests
 	{
 		//	Force of a bolt at its ultimate deformation 0.34: (1 - e^(-10 * 0.34))^0.55
 		private static readonly double boltUlt = Math.Pow(1 - Math.Exp(-3.4), 0.55);
+		//	2 × 2 bolts at 3 in about their centroid: every bolt is d = 3/√2 away and reaches 0.34, so M = 4·R·d
+		private static readonly double moment2x2 = 4 * boltUlt * 3 / Math.Sqrt(2);
 
 		[Fact]
 		public void IcrWeldCoefficientDoesNotChangeWithWeldSize() {
@@ -40,17 +42,16 @@ namespace InstantaneousCenterTests
 
 		[Fact]
 		public void ElasticBoltsMatchesHandCalculation() {
-			// 2 × 2 at 3 in: every bolt is d = 3/√2 from the centroid and reaches 0.34, so C = 4·R·d / e
+			// C = M / e, with e = 3 in
 			var ic = new IC("us", 0, 1);
-			double d = 3 / Math.Sqrt(2);
-			Assert.Equal(4 * boltUlt * d / 3, ic.Elastic_Bolts(2, 2, 3, 3, 0.44, 120, 4.5, 1.5), 9);
+			Assert.Equal(moment2x2 / 3, ic.Elastic_Bolts(2, 2, 3, 3, 0.44, 120, 4.5, 1.5), 9);
 		}
 
 		[Fact]
 		public void BoltLeverArmIsClampedAtZeroEccentricity() {
 			// A zero or negative lever arm is taken as 0.00001
 			var ic = new IC("us", 0, 1);
-			double clamped = 4 * boltUlt * 3 / Math.Sqrt(2) / 0.00001;
+			double clamped = moment2x2 / 0.00001;
 			Assert.Equal(clamped, ic.Elastic_Bolts(2, 2, 3, 3, 0.44, 120, 1.5, 1.5), 3);
 			Assert.Equal(clamped, ic.Elastic_Bolts(2, 2, 3, 3, 0.44, 120, -1.5, 1.5), 3);
 		}
