@@ -12,6 +12,7 @@ namespace InstantaneousCenter
 		private double Pn;
 		private double Rn;
 		private double C;
+		private const int maxPasses = 1000000;	//	A center still swinging after this many passes gives NaN
 
 		private double[] L = new double[36];
 		private double[] X = new double[36];		//	X- and Y- distance to weld centroid
@@ -45,9 +46,11 @@ namespace InstantaneousCenter
 			// Pn*sin(alpha) and Py = Pn*cos(alpha) further down.
 			alpha = Math.Atan2(Px, Py);
 			Xo = Yo = 0;
+			int passes = 0;
 
 			// The loop repeats until the applied load and the summed segment forces agree within
-			// 0.005 in both directions. It has no iteration cap.
+			// 0.005 in both directions, or until maxPasses passes have run, as when the center swings
+			// across a weld.
 			do {
 			//	Top horizontal weld
 				for (int i = 0; i < 6; i++)
@@ -131,8 +134,9 @@ namespace InstantaneousCenter
 				}
 				// Pn is the load whose moment about the current center balances the resisting
 				// moment M. The lever arm is the eccentricity measured perpendicular to the load
-				// direction. Here, unlike the bolt methods, it is not clamped away from zero.
-				Pn = M/((Ex-Xo)*Math.Cos(alpha)-(Ey-Yo)*Math.Sin(alpha));
+				// direction. As in the bolt methods, it is kept at least 0.00001 from zero, here with its sign.
+				double leverArm = (Ex-Xo)*Math.Cos(alpha)-(Ey-Yo)*Math.Sin(alpha);
+				Pn = M/Math.CopySign(Math.Max(0.00001, Math.Abs(leverArm)), leverArm);
 				double Px = Pn*Math.Sin(alpha);
 				double Py = Pn*Math.Cos(alpha);
 				this.uFx = Px-Rx_net;
@@ -143,9 +147,10 @@ namespace InstantaneousCenter
 				double Rtmp = Sad2/(36*M);    //Shift instantaneous center based on delta
 				Xo = Xo - this.uFy*Rtmp;
 				Yo = Yo + this.uFx*Rtmp;
-			} while (Math.Abs(this.uFy) > 0.005 || Math.Abs(this.uFx) > 0.005);
+			} while ((Math.Abs(this.uFy) > 0.005 || Math.Abs(this.uFx) > 0.005) && ++passes < maxPasses);
 
 		//	Get resultant and eccentricity
+			if (passes == maxPasses) Pn = double.NaN;
 			Rn = Pn;
 			// Pn is normalized by verticalLength × weldSize × 16 to give the coefficient C. Rn
 			// keeps the unnormalized value.
@@ -164,7 +169,9 @@ namespace InstantaneousCenter
 			Xcg = (boltColumns-1)*boltColumnSpacing/2;
 			Ycg = (boltRows-1)*boltRowSpacing/2;
 			Xo = 0;	Yo = 0;
+			int passes = 0;
 
+			// As in ICR_Weld, at most maxPasses passes, as when the center swings across a bolt
 			do {
 
 				double Rx_net = 0, Ry_net = 0, M = 0, Sad2 = 0;
@@ -209,9 +216,10 @@ namespace InstantaneousCenter
 				double Rtmp = Sad2 / (boltRows * boltColumns * M);      //Shift instantaneous center based on delta
 				Xo = Xo - this.uFy * Rtmp;
 				Yo = Yo + this.uFx * Rtmp;
-			} while (Math.Abs(this.uFy) > 0.001 || Math.Abs(this.uFx) > 0.001);
+			} while ((Math.Abs(this.uFy) > 0.001 || Math.Abs(this.uFx) > 0.001) && ++passes < maxPasses);
 
 		//	Get resultant and eccentricity
+			if (passes == maxPasses) Pn = double.NaN;
 			C = Pn;
 			// Cprime is evaluated about the centroid, not the converged center, and X and Y from
 			// the last iteration are reused. Every bolt's deformation is scaled by d[0], the
@@ -299,7 +307,9 @@ namespace InstantaneousCenter
 				Ry_net += Ry[i];
 				M += R[i] * d[i];
 			}
-			Pn = M / ((Ex - Xo) * Math.Cos(alpha) - (Ey - Yo) * Math.Sin(alpha));
+			// The lever arm is kept at least 0.00001 from zero, with its sign, as in ICR_Weld
+			double leverArm = (Ex - Xo) * Math.Cos(alpha) - (Ey - Yo) * Math.Sin(alpha);
+			Pn = M / Math.CopySign(Math.Max(0.00001, Math.Abs(leverArm)), leverArm);
 			Rn = Pn;
 
 		//	Get resultant and eccentricity

@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Xunit;
 using IC = InstantaneousCenter.InstantaneousCenter;
 
@@ -48,12 +49,26 @@ namespace InstantaneousCenterTests
 		}
 
 		[Fact]
-		public void BoltLeverArmIsClampedAtZeroEccentricity() {
-			// A zero or negative lever arm is taken as 0.00001
+		public void LeverArmIsClampedAtZeroEccentricity() {
+			// Bolts: a zero or negative lever arm is taken as 0.00001
 			var ic = new IC("us", 0, 1);
 			double clamped = moment2x2 / 0.00001;
 			Assert.Equal(clamped, ic.Elastic_Bolts(2, 2, 3, 3, 0.44, 120, 1.5, 1.5), 3);
 			Assert.Equal(clamped, ic.Elastic_Bolts(2, 2, 3, 3, 0.44, 120, -1.5, 1.5), 3);
+			// Elastic weld: through the centroid (1.25, 5), C is 1 / 0.00001 times C with a 1 in arm
+			Assert.Equal(ic.Elastic_Weld(5, 10, 5, 0.25, 70, 2.25, 5) / 0.00001, ic.Elastic_Weld(5, 10, 5, 0.25, 70, 1.25, 5), 3);
+			// ICR weld: a load through the starting center (0, 0) has the C of any other point on its line
+			var inclined = new IC("us", 1, 1);
+			Assert.Equal(inclined.ICR_Weld(5, 10, 5, 0.25, 70, 10, 10), inclined.ICR_Weld(5, 10, 5, 0.25, 70, 0, 0), 4);
+		}
+
+		[Fact(Timeout = 60000)]
+		public async Task IcrGivesNaNWhenTheCenterNeverSettles() {
+			var ic = new IC("us", 0, 1);
+			// 3 × 2 bolts at 3 in, load 5.5 in from the centroid: the center swings across bolt (0, 3)
+			Assert.True(double.IsNaN(await Task.Run(() => ic.ICR_Bolts(3, 2, 3, 3, 0.44, 120, 7, 3))));
+			// A lone vertical weld, load 15 in away: the center swings across the weld
+			Assert.True(double.IsNaN(await Task.Run(() => ic.ICR_Weld(0, 10, 0, 0.25, 70, 15, 5))));
 		}
 
 		[Fact]
