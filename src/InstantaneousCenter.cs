@@ -164,7 +164,7 @@ namespace InstantaneousCenter
 			alpha = Math.Atan2(Px, Py);
 			// The bolt force scale is set to 1, so R and C are relative to a single bolt's
 			// ultimate strength. boltArea and boltFu are not used in the calculation.
-			double theta = 1;
+			double Rult = 1;
 
 			Xcg = (boltColumns-1)*boltColumnSpacing/2;
 			Ycg = (boltRows-1)*boltRowSpacing/2;
@@ -199,7 +199,7 @@ namespace InstantaneousCenter
 					deformation[i] = d[i] * deltaCritical;
 					// Bolt load-deformation curve: R/Rult = (1 - e^(-10Δ))^0.55. At Δ = 0.34 this
 					// gives (1 - 0.0334)^0.55 ≈ 0.98.
-					R[i] = theta * Math.Pow( 1 - Math.Exp(-10 * deformation[i]), 0.55);
+					R[i] = Rult * Math.Pow( 1 - Math.Exp(-10 * deformation[i]), 0.55);
 					Rx[i] = -R[i] * Math.Sin(delta[i]);
 					Ry[i] = R[i] * Math.Cos(delta[i]);
 					Rx_net = Rx_net + Rx[i];
@@ -321,7 +321,7 @@ namespace InstantaneousCenter
 		public double Elastic_Bolts(int boltRows, int boltColumns, double boltRowSpacing, double boltColumnSpacing,
 										double boltArea, double boltFu, double Ex, double Ey) {
 			alpha = Math.Atan2(Px, Py);
-			double theta = 1;
+			double Rult = 1;
 
 			Xcg = (boltColumns - 1) * boltColumnSpacing / 2;
 			Ycg = (boltRows - 1) * boltRowSpacing / 2;
@@ -349,7 +349,7 @@ namespace InstantaneousCenter
 			}
 			for (int i = 0; i < boltRows * boltColumns; i++) {
 				deformation[i] = d[i] * deformationRatioMin;
-				R[i] = theta * Math.Pow(1 - Math.Exp(-10 * deformation[i]), 0.55);
+				R[i] = Rult * Math.Pow(1 - Math.Exp(-10 * deformation[i]), 0.55);
 				Rx[i] = -R[i] * Math.Sin(delta[i]);
 				Ry[i] = R[i] * Math.Cos(delta[i]);
 				Rx_net = Rx_net + Rx[i];
